@@ -40,14 +40,17 @@ namespace XiLog_Host.Tests
         }
 
         [Fact]
-        public void ExportWINS_ReturnsFalseWhenThePathCannotBeWritten()
+        public void ExportWINS_ReturnsFalseWhenAnEarlierChannelCannotBeWritten()
         {
             XiLogExportSiteData site = new XiLogExportSiteData();
             site.Channels.Add(Channel(Day, LoggingFunctionEnum.FlowSpot));
-            string file = Path.GetTempFileName();
+            site.Channels.Add(Channel(Day.AddDays(1), LoggingFunctionEnum.FlowSpot));
+            DirectoryInfo folder = Directory.CreateTempSubdirectory();
+            folder.CreateSubdirectory(" Flow1 12-01.csv");
 
-            Assert.False(XiLogHostExport.ExportWINS("XiLog", site, file));
-            File.Delete(file);
+            Assert.False(XiLogHostExport.ExportWINS("XiLog", site, folder.FullName));
+            Assert.True(File.Exists(Path.Combine(folder.FullName, " Flow1 12-02.csv")));
+            folder.Delete(true);
         }
 
         // Exports a site holding the channel and a channel with no Average, which writes no file.

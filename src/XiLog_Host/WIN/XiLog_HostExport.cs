@@ -182,7 +182,7 @@ namespace Valmebex.Logger.XiLog.Shared
                             Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
                         }
 
-                        success = winsFile.WriteFile(outputPath);
+                        success &= winsFile.WriteFile(outputPath);
                     }
                     catch (Exception)
                     {
