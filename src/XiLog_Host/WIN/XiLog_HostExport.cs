@@ -202,7 +202,7 @@ namespace Valmebex.Logger.XiLog.Shared
         /// <param name="winsFile">The WINS file to add the channel data to.</param>
         private static void AddWINSChannelData(XiLogExportSiteData siteData, XiLogExportChannelData channel, WINSFile winsFile)
         {
-            ChannelData channelData = winsFile.Channels[0] as ChannelData;
+            ChannelData channelData = winsFile.Channels[0];
             if (channel.Type == LoggingFunctionEnum.FlowSpot)
             {
                 channelData.CalibrationDesc = "FCAL";
